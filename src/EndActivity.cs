@@ -40,8 +40,8 @@ namespace BaseQuizz
             base.OnCreate(bundle);
 
             // A zero question count means no series is running (MainActivity sets it to 0), so the
-            // screen bails out; execution still continues past this call and inflates the layout.
-            if (RessourceApplication.i == 0) OnBackPressed();
+            // screen bails out.
+            if (RessourceApplication.i == 0) { OnBackPressed(); return; }
 
             // Set our view from the "End" layout resource
             this.SetContentView (Resource.Layout.End);    

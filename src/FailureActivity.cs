@@ -33,7 +33,7 @@ namespace BaseQuizz
 
             // Reached with no question played (for example after the process was restarted), so
             // there is no answer to show; control goes back to the series list.
-            if (RessourceApplication.i == 0) OnBackPressed();
+            if (RessourceApplication.i == 0) { OnBackPressed(); return; }
 
             // Set our view from the "Failure" layout resource
             this.SetContentView (Resource.Layout.Failure);    

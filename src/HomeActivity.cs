@@ -18,7 +18,7 @@ namespace BaseQuizz
 	/// Classe parente à l'activité, gérant l'affichage de boutons
 	/// de manière dynamique
 	/// </summary>
-	[Activity (Label = "@string/title_during", Icon = "@drawable/icon", NoHistory = true, ClearTaskOnLaunch = true, ConfigurationChanges = ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden)]
+	[Activity (Label = "@string/title_during", Icon = "@drawable/icon", NoHistory = true, ClearTaskOnLaunch = true, ConfigurationChanges = ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
 	public class HomeActivity : Activity
 	{
         /// <summary>
@@ -43,7 +43,11 @@ namespace BaseQuizz
             {
                 // Stops the countdown when the user switches away mid-question, so the timeout
                 // cannot fire in the background.
-                if (_timer != null) { _timer.Dispose(); }
+                lock (_timerLock)
+                {
+                    _timerStopped = true;
+                    if (_timer != null) { _timer.Dispose(); }
+                }
             }
             base.OnUserLeaveHint();
         }
@@ -54,7 +58,11 @@ namespace BaseQuizz
         /// </summary>
         public override void OnBackPressed()
         {
-            if (_timer != null)  { _timer.Dispose(); }
+            lock (_timerLock)
+            {
+                _timerStopped = true;
+                if (_timer != null)  { _timer.Dispose(); }
+            }
 
             this.StartActivity(new Intent(this, typeof(MainActivity)));
             this.Finish();
@@ -64,6 +72,16 @@ namespace BaseQuizz
         /// Règle le timer utilisé dans l'activité
         /// </summary>
         private System.Threading.Timer _timer;
+
+        /// <summary>
+        /// Set when the countdown is stopped, so that a tick still running makes no new timer
+        /// </summary>
+        private volatile bool _timerStopped;
+
+        /// <summary>
+        /// Guards the stop of the countdown against a tick making the next timer
+        /// </summary>
+        private readonly object _timerLock = new object();
 
 		/// <summary>
 		/// Créé l'activité
@@ -94,6 +112,10 @@ namespace BaseQuizz
         /// I have to manage one 150 milliseconds timer (15 sec max)
         /// </summary>
         private void LaunchTimer(int s = 0) {
+            // A tick still running once the countdown is stopped neither moves the bar nor
+            // times out.
+            if (_timerStopped) { return; }
+
             // Gestion de la bar de progression
             ProgressBar progressBar = FindViewById<ProgressBar>(Resource.Id.progressBar);
             // Progress goes from 0 to 100 in steps of one per tick: 100 ticks × 150 ms = 15 s.
@@ -118,8 +140,11 @@ namespace BaseQuizz
             else
             {
                 // On lance un timer fréquent pour augmenter la barre de progression
-                // durant les 15 sec
-                _timer = new System.Threading.Timer((o) => { LaunchTimer(s + 1);}, null, 150, 150);
+                // durant les 15 sec, sauf si le compte à rebours vient d'être arrêté
+                lock (_timerLock)
+                {
+                    if (!_timerStopped) { _timer = new System.Threading.Timer((o) => { LaunchTimer(s + 1);}, null, 150, 150); }
+                }
             }
         }
 
@@ -237,9 +262,13 @@ namespace BaseQuizz
             okToLeave = true;
 
             // On arrete le timer
-            if (_timer != null)
+            lock (_timerLock)
             {
-                 _timer.Dispose();
+                _timerStopped = true;
+                if (_timer != null)
+                {
+                     _timer.Dispose();
+                }
             }
 
             var appelation = FindViewById<TextView>(Resource.Id.appelation);
@@ -265,9 +294,13 @@ namespace BaseQuizz
             okToLeave = true;
 
             // On arrete le timer
-            if (_timer != null)
+            lock (_timerLock)
             {
-                _timer.Dispose();
+                _timerStopped = true;
+                if (_timer != null)
+                {
+                    _timer.Dispose();
+                }
             }
 
             var appelation = FindViewById<TextView>(Resource.Id.appelation);

@@ -157,8 +157,8 @@ namespace BaseQuizz
                     // fetched while loading.
                     _xmlDoc.XmlResolver = null;
                      
-                    // The reader is never disposed here, so the asset stream stays open.
-                    StreamReader sr = new StreamReader(Android.App.Application.Context.Assets.Open("values.xml"));
+                    // The reader, and with it the asset stream, is closed at the end of this block.
+                    using StreamReader sr = new StreamReader(Android.App.Application.Context.Assets.Open("values.xml"));
                     StringBuilder sb = new StringBuilder ();
 
                     // ReadLine strips line endings and AppendLine re-adds them, so the text keeps

@@ -35,7 +35,7 @@ namespace BaseQuizz
 
             // No question has started, so there is nothing to score; this avoids counting a good
             // answer outside a series.
-            if (RessourceApplication.i == 0) OnBackPressed();
+            if (RessourceApplication.i == 0) { OnBackPressed(); return; }
 
             // Set our view from the "Success" layout resource
             this.SetContentView (Resource.Layout.Success);
@@ -45,9 +45,8 @@ namespace BaseQuizz
 
             text_good.Text = string.Format(RessourceApplication.current_question_good, RessourceApplication.group);
             text_font_good.Text = RessourceApplication.answer;
-            // Runs on every creation of this activity, so the score depends on it being created
-            // exactly once per correct answer.
-            RessourceApplication.good++;
+            // Counted at the first creation only: a recreation (rotation) hands in its saved state.
+            if (bundle == null) { RessourceApplication.good++; }
 
             var nextQuestionButton = FindViewById<Button>(Resource.Id.nextAnswerGood);
             nextQuestionButton.Click += new EventHandler (this.EndQuestion);

@@ -69,11 +69,11 @@ namespace Android.App
         }
 
         /// <summary>
-        /// Runs OnCreate, as the platform does when the activity starts.
+        /// Runs OnCreate, as the platform does when the activity starts, with the state saved by the one it replaces.
         /// </summary>
-        internal void Create()
+        internal void Create(Bundle savedInstanceState = null)
         {
-            OnCreate(null);
+            OnCreate(savedInstanceState);
         }
 
         /// <summary>

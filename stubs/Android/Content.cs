@@ -73,7 +73,9 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Keyboard = 16,
-        KeyboardHidden = 32
+        KeyboardHidden = 32,
+        Orientation = 128,
+        ScreenSize = 1024
     }
 }
 

@@ -1,12 +1,14 @@
 // Stand-in for the phone, and the app's start: it launches the MainLauncher activity and shows the screen on top
-// in the terminal. A number taps that button, b is Back, h is Home (then Enter returns to the app).
+// in the terminal. A number taps that button, b is Back, h is Home (then Enter returns to the app), r turns the phone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using Android.Content;
+using Android.Content.PM;
 using Android.Content.Res;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 
@@ -95,7 +97,7 @@ namespace Android.App
         }
 
         /// <summary>
-        /// Handles a line typed by the user: a button's number, b (Back) or h (Home).
+        /// Handles a line typed by the user: a button's number, b (Back), h (Home) or r (rotation).
         /// </summary>
         public static void Input(string line)
         {
@@ -118,6 +120,10 @@ namespace Android.App
                 {
                     screen.LeaveHint();
                 }
+                else if (line == "r")
+                {
+                    Rotate(screen);
+                }
                 else if (int.TryParse(line, out var number) && number > 0 && dialog != null)
                 {
                     if (number <= dialog.buttons.Count)
@@ -136,6 +142,23 @@ namespace Android.App
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Turns the phone: an activity that handles the orientation and size changes is told of them; any other is
+        /// created anew with its saved state, as the platform does, and its dialog is gone.
+        /// </summary>
+        private static void Rotate(Activity screen)
+        {
+            var rotation = ConfigChanges.Orientation | ConfigChanges.ScreenSize;
+            if ((screen.GetType().GetCustomAttribute<ActivityAttribute>().ConfigurationChanges & rotation) == rotation)
+            {
+                screen.OnConfigurationChanged(new Configuration());
+                return;
+            }
+            var activity = (Activity)Activator.CreateInstance(screen.GetType());
+            activities[activities.IndexOf(screen)] = activity;
+            activity.Create(new Bundle());
         }
 
         /// <summary>
@@ -199,7 +222,7 @@ namespace Android.App
         /// </summary>
         public static void Main()
         {
-            Console.WriteLine("A number taps that button, b is Back, h is Home.");
+            Console.WriteLine("A number taps that button, b is Back, h is Home, r turns the phone.");
             Start();
             Console.Write(Render());
             string line;

@@ -80,6 +80,8 @@ namespace BaseQuizz.Tests
             var asked = new HashSet<string>();
             for (int question = 1; question <= 10; question++)
             {
+                // Turning the phone neither starts the question again nor counts its answer twice.
+                Device.Input("r");
                 var lines = Lines();
                 Assert.Equal(new[] { "== Question ==", $"Question {question} / 10", "Quel fromage vient de cette région ?" }, lines.Take(3));
                 var region = lines[3];
@@ -89,6 +91,7 @@ namespace BaseQuizz.Tests
                 Assert.True(asked.Add(region + "|" + good));
 
                 Tap(question <= 5 ? good : answers.First(a => a != good));
+                Device.Input("r");
                 Assert.Equal(question <= 5
                     ? new[] { "== Bonne réponse ==", $"Bonne réponse pour {region} :", good, "1) Suivant" }
                     : new[] { "== Mauvaise réponse ==", "Mauvaise réponse", $"La bonne réponse pour {region} était :", good, "1) Suivant" }, Lines());
