@@ -41,7 +41,7 @@ namespace BaseQuizz
 
             // A zero question count means no series is running (MainActivity sets it to 0), so the
             // screen bails out.
-            if (RessourceApplication.i == 0) { OnBackPressed(); return; }
+            if (RessourceApplication.questionNumber == 0) { OnBackPressed(); return; }
 
             // Set our view from the "End" layout resource
             this.SetContentView (Resource.Layout.End);    
@@ -51,7 +51,7 @@ namespace BaseQuizz
             // Score as a percentage of the fixed series length: 7 good answers out of 10 gives (7
             // / 10.0) * 100 = 70. The cast to double avoids integer division, which would give 0
             // for any score below 10.
-            text_end.Text = string.Format(Android.App.Application.Context.Resources.GetString(Resource.String.format_end), (RessourceApplication.good / (double)RessourceApplication.n)*100);
+            text_end.Text = string.Format(Android.App.Application.Context.Resources.GetString(Resource.String.format_end), (RessourceApplication.good / (double)RessourceApplication.seriesLength)*100);
 
             var home = FindViewById<Button>(Resource.Id.retour);
             home.Click += new EventHandler (this.ReturnHome);

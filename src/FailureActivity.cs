@@ -33,7 +33,7 @@ namespace BaseQuizz
 
             // Reached with no question played (for example after the process was restarted), so
             // there is no answer to show; control goes back to the series list.
-            if (RessourceApplication.i == 0) { OnBackPressed(); return; }
+            if (RessourceApplication.questionNumber == 0) { OnBackPressed(); return; }
 
             // Set our view from the "Failure" layout resource
             this.SetContentView (Resource.Layout.Failure);    
@@ -69,9 +69,9 @@ namespace BaseQuizz
             // On colore le bouton correspondant à la série sélectionnée
             ((Button)sender).SetTextColor (Android.Graphics.Color.Black);        
 
-            // The counter is incremented when a question starts, so equality with n means the
-            // tenth question has just been answered.
-            if (RessourceApplication.i == RessourceApplication.n)
+            // The counter is incremented when a question starts, so equality with seriesLength means
+            // the tenth question has just been answered.
+            if (RessourceApplication.questionNumber == RessourceApplication.seriesLength)
             {
                 this.StartActivity(new Intent(this, typeof(EndActivity)));
                 this.Finish();

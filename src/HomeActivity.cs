@@ -158,11 +158,11 @@ namespace BaseQuizz
             RessourceApplication.timer_end = false;
 
             // Gestion de l'avancement dans les questions
-            RessourceApplication.i++;
+            RessourceApplication.questionNumber++;
 
             // Mise à jour du numeo de question courant
             var avancement = FindViewById<TextView>(Resource.Id.avancement);
-            avancement.Text = string.Format(Android.App.Application.Context.Resources.GetString(Resource.String.format_count), RessourceApplication.i, RessourceApplication.n); 
+            avancement.Text = string.Format(Android.App.Application.Context.Resources.GetString(Resource.String.format_count), RessourceApplication.questionNumber, RessourceApplication.seriesLength); 
 
             // Nom de la région et Titre de l'activité, le titre influence le nom de la région
             var title = FindViewById<TextView>(Resource.Id.titre);
@@ -231,7 +231,7 @@ namespace BaseQuizz
                 foreach (Button button in randomButton) { button.Click -= this.WrongAnswerDelegate; }
 
                 // On force la remonté de l'index
-                RessourceApplication.i--;
+                RessourceApplication.questionNumber--;
 
                 // On relance la question
                 this.LaunchQuestion();

@@ -33,7 +33,7 @@ namespace BaseQuizz
             base.OnCreate(bundle);
 
             // A zero count tells the answer and result screens that no series is running.
-            RessourceApplication.i = 0;
+            RessourceApplication.questionNumber = 0;
 
             // Set our view from the "Main" layout resource
             this.SetContentView (Resource.Layout.Main);
@@ -86,7 +86,7 @@ namespace BaseQuizz
             RessourceApplication.current_question_good = xmlNode.Attributes.GetNamedItem("question_good").Value;
             RessourceApplication.current_question_bad = xmlNode.Attributes.GetNamedItem("question_bad").Value;
 
-            RessourceApplication.i = 0;
+            RessourceApplication.questionNumber = 0;
             RessourceApplication.good = 0;
             // Assigning null makes the lastAnswer getter create a fresh empty list, so duplicates
             // are tracked only within one series.

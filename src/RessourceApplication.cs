@@ -16,12 +16,12 @@ namespace BaseQuizz
         /// <summary>
         /// Nombre de questions d'une série
         /// </summary>
-        public const int n = 10;
+        public const int seriesLength = 10;
 
         /// <summary>
         /// Cumule le nombre de question jouées
         /// </summary>
-        public static int i;
+        public static int questionNumber;
 
         /// <summary>
         /// Nombre de bonnes réponses

@@ -35,7 +35,7 @@ namespace BaseQuizz
 
             // No question has started, so there is nothing to score; this avoids counting a good
             // answer outside a series.
-            if (RessourceApplication.i == 0) { OnBackPressed(); return; }
+            if (RessourceApplication.questionNumber == 0) { OnBackPressed(); return; }
 
             // Set our view from the "Success" layout resource
             this.SetContentView (Resource.Layout.Success);
@@ -62,9 +62,9 @@ namespace BaseQuizz
             // On colore le bouton correspondant à la série sélectionnée
             ((Button)sender).SetTextColor (Android.Graphics.Color.Black);        
 
-            // Same end test as FailureActivity: i reaches n only after the last question has been
-            // launched.
-            if (RessourceApplication.i == RessourceApplication.n)
+            // Same end test as FailureActivity: questionNumber reaches seriesLength only after the last
+            // question has been launched.
+            if (RessourceApplication.questionNumber == RessourceApplication.seriesLength)
             {
                 this.StartActivity(new Intent(this, typeof(EndActivity)));
                 this.Finish();

@@ -50,7 +50,7 @@ namespace BaseQuizz.Tests
         private static void PlaySeries()
         {
             Device.Input("1");
-            for (int question = 0; question < RessourceApplication.n; question++)
+            for (int question = 0; question < RessourceApplication.seriesLength; question++)
             {
                 Device.Input("1");
                 Device.Input("1");
