@@ -44,7 +44,7 @@ namespace BaseQuizz
             var text_font_good = FindViewById<TextView>(Resource.Id.appelationFailure);
 
             // Mise à jour des contrôles
-            text_bad.Text = string.Format(RessourceApplication.current_question_bad, RessourceApplication.group);
+            text_bad.Text = string.Format(RessourceApplication.current_question_bad, RessourceApplication.region);
             text_font_good.Text = RessourceApplication.answer;
 
             var nextQuestionButton = FindViewById<Button>(Resource.Id.nextAnswerBad);

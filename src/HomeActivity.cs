@@ -192,7 +192,7 @@ namespace BaseQuizz
             
             var appelation = FindViewById<TextView>(Resource.Id.appelation);
 			appelation.Text = GetRandomRegion(regions);
-            RessourceApplication.group = appelation.Text;  
+            RessourceApplication.region = appelation.Text;  
 
             var randomButton = new List<Button>();
             randomButton.AddRange(answersList);

@@ -98,7 +98,7 @@ namespace BaseQuizz
         /// <summary>
         /// Région proposée dans la question
         /// </summary>
-        public static string group;
+        public static string region;
 
         /// <summary>
         /// Holds "group|answer" pairs already asked in the current series, so a pair is never asked

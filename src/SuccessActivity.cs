@@ -43,7 +43,7 @@ namespace BaseQuizz
             var text_good = FindViewById<TextView>(Resource.Id.titreGood);
             var text_font_good = FindViewById<TextView>(Resource.Id.appelationSuccess);
 
-            text_good.Text = string.Format(RessourceApplication.current_question_good, RessourceApplication.group);
+            text_good.Text = string.Format(RessourceApplication.current_question_good, RessourceApplication.region);
             text_font_good.Text = RessourceApplication.answer;
             // Counted at the first creation only: a recreation (rotation) hands in its saved state.
             if (bundle == null) { RessourceApplication.good++; }
