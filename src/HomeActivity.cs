@@ -243,8 +243,6 @@ namespace BaseQuizz
 
             RessourceApplication.lastAnswer.Add(appelation.Text + "|" + goodAnswer.Text);
 
-            appelation.Text = appelation.Text;
-
             // On lance le timer
             LaunchTimer(0);
         }
@@ -271,8 +269,6 @@ namespace BaseQuizz
                 }
             }
 
-            var appelation = FindViewById<TextView>(Resource.Id.appelation);
-			
 			// On démarre l'activity correspondant aux réponses
 			this.StartActivity(new Intent(this, typeof(SuccessActivity)));
 			this.Finish();
@@ -302,8 +298,6 @@ namespace BaseQuizz
                     _timer.Dispose();
                 }
             }
-
-            var appelation = FindViewById<TextView>(Resource.Id.appelation);
 
             // On démarre l'activity correspondant aux réponses
             this.StartActivity(new Intent(this, typeof(FailureActivity)));
