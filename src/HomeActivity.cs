@@ -99,8 +99,8 @@ namespace BaseQuizz
         }
 
 		/// <summary>
-		/// Keyboard changes are declared in ConfigurationChanges, so they arrive here instead of
-		/// recreating the activity and restarting the question.
+		/// Keyboard and orientation changes are declared in ConfigurationChanges, so they arrive here
+		/// instead of recreating the activity and restarting the question.
 		/// </summary>
 		public override void OnConfigurationChanged (Android.Content.Res.Configuration newConfig)
 		{
